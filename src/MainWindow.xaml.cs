@@ -879,9 +879,8 @@ namespace NewerPy
         }
         /// <summary>
         /// Normalises a Python line for comparison: leading tabs become spaces, a line that is
-        /// blank or starts with "#" becomes empty. Only the leading whitespace is kept: the loop
-        /// stops at the first other character and only the indentation already copied is returned,
-        /// trailing blanks removed.
+        /// blank or starts with "#" becomes empty. The rest of the line follows the indentation,
+        /// with a "#" comment dropped and trailing blanks removed.
         /// </summary>
         private string PyDeTab(string orig)
         {
@@ -895,9 +894,9 @@ namespace NewerPy
                 }
                 else if (c == '\t')
                 {
-                    // Pads by oldLength % 8 + 1 spaces; e.g. a tab at column 0 adds 1 space and
-                    // one at column 3 adds 4.
-                    int tLen = oLength % 8 + 1;
+                    // Pads to the next multiple of 8 columns; e.g. a tab at column 0 adds 8 spaces
+                    // and one at column 3 adds 5.
+                    int tLen = 8 - oLength % 8;
                     dTOrig.Append(string.Format("{0," + tLen.ToString() + "}", ""));
                     oLength += tLen;
                 }
@@ -907,6 +906,7 @@ namespace NewerPy
                 }
                 else break;
             }
+            dTOrig.Append(orig.TrimStart(' ', '\t'));
             if (oLength == dTOrig.Length) { return string.Empty; } // line with nothing but tabs and spaces, equals empty string
             int endAt = dTOrig.ToString().IndexOf("#");
             if (endAt > -1) { dTOrig = new StringBuilder(dTOrig.ToString().Substring(0, endAt)); }
@@ -917,10 +917,9 @@ namespace NewerPy
             return dTOrig.ToString();
         }
         /// <summary>
-        /// Python files are equal when every line's indentation, as normalised by PyDeTab, matches
-        /// and line counts agree. Files are read with the default decoding. If any line's raw text
-        /// differs, f1 is overwritten with f2's lines and given f2's write time; t1t2Eqv is only
-        /// set when equate is true.
+        /// Python files are equal when line counts agree and every line, as normalised by PyDeTab,
+        /// matches. Files are read with the default decoding. With equate set, if any line's raw
+        /// text differs, f1 is overwritten with f2's lines and given f2's write time.
         /// </summary>
         private bool CommentablePyFilesEqual(string f1, string f2, bool equate)
         {
