@@ -849,15 +849,15 @@ namespace NewerPy
                 }
                 if (equate)
                 {
-                    if (t1t2Eqv)
+                    if (t1t2Eqv && !sameButForComment)
                     {
                         DateTime dt = File.GetLastWriteTime(f2);
                         File.WriteAllLines(f1, t2, f2CED);
                         File.SetLastWriteTime(f1, dt);
                     }
                 }
-                // If any line still differed after removing comments the result is true only for
-                // an empty f2; otherwise all lines matched.
+                // A line that still differed after removing comments makes the files unequal, and
+                // with equate f1 was left as it is; otherwise all lines matched.
                 return sameButForComment ? t2.Length == 0  : true;  // nonempty f1==f2 considered the same
             }
             catch (UnauthorizedAccessException)
