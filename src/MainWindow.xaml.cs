@@ -986,8 +986,8 @@ namespace NewerPy
         private static byte[] b2 = new byte[1024 * 8];
         /// <summary>
         /// Files of different length are unequal without opening them; otherwise blocks of up to 8
-        /// KB are compared with memcmp. A read error shows a message box and the files are still
-        /// reported equal.
+        /// KB are compared with memcmp. A read error shows a message box and the files are reported
+        /// unequal.
         /// </summary>
         private static bool FilesAreEqual(string firstStr, string secondStr)
         {
@@ -1020,6 +1020,7 @@ namespace NewerPy
             catch (Exception e)
             {
                 System.Windows.MessageBox.Show(e.ToString());
+                return false;
             }
             return true;
         }
