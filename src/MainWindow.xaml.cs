@@ -1711,9 +1711,9 @@ namespace NewerPy
             int lineCt = fileNames.Length;
             foreach (string s in fileNames)
             {
-                if (s.StartsWith("*"))
+                if (s.TrimStart(' ').StartsWith("*"))
                 {
-                    // Error lines are not copied and not counted.
+                    // Error lines, numbered or not, are not copied and not counted.
                     lineCt--;
                 }
                 else
