@@ -428,6 +428,8 @@ namespace NewerPy
                 }
                 catch(Exception e)
                 {
+                    // The clean path has no fileDict; it reports the error in label1 and goes on.
+                    if (!matchChkdExts) { label1.Content = dir + " GetDirectories Exception " + e.Message; continue; }
                     // Error entries start with "*" so every listing method passes them through
                     // unfiltered and addTextBoxLines leaves them unnumbered and uncounted. The
                     // one-second-ahead time keeps them listed by the newer-than comparison.
@@ -441,6 +443,7 @@ namespace NewerPy
                 }
                 catch(Exception e)
                 {
+                    if (!matchChkdExts) { label1.Content = dir + " GetFiles Exception " + e.Message; continue; }
                     fileDict["* " + dir + " GetFiles Exception " + e.Message] = DateTime.Now + new TimeSpan(0, 0, 1);
                     continue;
                 }
@@ -1490,9 +1493,9 @@ namespace NewerPy
             if (root1.Length > 0)
             {
                 label1.Content = cmdStart;
-                // Runs on the UI thread with a null fileDict, which the delete path never touches.
-                // Errors are written to label1, so a label still showing cmdStart means nothing
-                // failed.
+                // Runs on the UI thread with a null fileDict, which the delete path never touches:
+                // its errors, unreadable directories included, are written to label1, so a label
+                // still showing cmdStart means nothing failed.
                 TransverseTree(root1, null, cleanAnyDict, false);
                 if ((string)label1.Content == cmdStart)
                 {
