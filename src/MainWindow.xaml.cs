@@ -42,6 +42,8 @@ namespace NewerPy
         private double lastWidth = 0;
         private int searchAt = 0;
         private int lastTextBoxSelectionStart = 0, lastTextBoxSelectionLength = 0;
+        // One worker at a time: the action buttons do nothing while bw is busy, since workers
+        // share r1Files, r2Files and FilesAreEqual's buffers.
         private BackgroundWorker bw;
         private HelpForm.Help cheatSheet;
 
@@ -661,6 +663,7 @@ namespace NewerPy
         }
         private void r1uniq_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0 || root2.Length == 0)
             {
                 label1.Content = "Root 1 or Root 2 not set    "; return;
@@ -702,6 +705,7 @@ namespace NewerPy
         }
         private void r2uniq_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0 || root2.Length == 0)
             {
                 label1.Content = "Root 1 or Root 2 not set    "; return;
@@ -717,7 +721,7 @@ namespace NewerPy
         /// Picks the encoding to read a file with from its first bytes: FF FE gives UTF-16
         /// little-endian, EF BB BF gives UTF-8, an XML declaration naming Windows-1252 in its next
         /// 100 bytes gives that code page. Anything else, including files shorter than 3 bytes or
-        /// read errors, gives ASCII.
+        /// read errors, gives Windows-1252, which maps every byte to its own character.
         /// </summary>
         private Encoding BOMicity(string fName)
         {
@@ -760,12 +764,12 @@ namespace NewerPy
                         }
                     }
                 }
-                return Encoding.ASCII;
+                return Encoding.GetEncoding("Windows-1252");
             }
             catch (Exception e)
             {
                 int x = e.Message.Length;
-                return Encoding.ASCII;
+                return Encoding.GetEncoding("Windows-1252");
             }
         }
         private bool CommentableTextFilesEqual(string f1, string f2, bool equate)
@@ -921,16 +925,18 @@ namespace NewerPy
         }
         /// <summary>
         /// Python files are equal when line counts agree and every line, as normalised by PyDeTab,
-        /// matches. Files are read with the default decoding. With equate set, if any line's raw
-        /// text differs, f1 is overwritten with f2's lines and given f2's write time.
+        /// matches. Files are read with the encoding BOMicity picks. With equate set, if any line's
+        /// raw text differs, f1 is overwritten with f2's lines in f2's encoding and given f2's write
+        /// time.
         /// </summary>
         private bool CommentablePyFilesEqual(string f1, string f2, bool equate)
         {
             bool t1t2Eqv = false;
             try
             {
-                string[] t1 = File.ReadAllLines(f1);
-                string[] t2 = File.ReadAllLines(f2);
+                string[] t1 = File.ReadAllLines(f1, BOMicity(f1));
+                Encoding f2CED = BOMicity(f2);
+                string[] t2 = File.ReadAllLines(f2, f2CED);
                 int n = t1.Length;
                 if (n != t2.Length)
                 {
@@ -959,7 +965,7 @@ namespace NewerPy
                 if (t1t2Eqv)
                 {
                     DateTime dt = File.GetLastWriteTime(f2);
-                    File.WriteAllLines(f1, t2);
+                    File.WriteAllLines(f1, t2, f2CED);
                     File.SetLastWriteTime(f1, dt);
                 }
                 return true;
@@ -1145,6 +1151,7 @@ namespace NewerPy
         }
         private void same_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0 || root2.Length == 0)
             {
                 label1.Content = "Root 1 or Root 2 not set    "; return;
@@ -1158,6 +1165,7 @@ namespace NewerPy
         }
         private void diff_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0 || root2.Length == 0)
             {
                 label1.Content = "Root 1 or Root 2 not set    "; return;
@@ -1231,6 +1239,7 @@ namespace NewerPy
         }
         private void r1newer_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0)
             {
                 label1.Content = "Root 1 not set    "; return;
@@ -1254,6 +1263,7 @@ namespace NewerPy
         }
         private void r1older_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0)
             {
                 label1.Content = "Root 1 not set    "; return;
@@ -1276,6 +1286,7 @@ namespace NewerPy
         }
         private void r2newer_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root2.Length == 0)
             {
                 label1.Content = "Root 2 not set    "; return;
@@ -1298,6 +1309,7 @@ namespace NewerPy
         }
         private void r2older_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root2.Length == 0)
             {
                 label1.Content = "Root 2 not set    "; return;
@@ -1354,6 +1366,7 @@ namespace NewerPy
         }
         private void searchButton_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (searchString.Text.Length == 0)
             {
                 label1.Content = "No search string  "; return;
@@ -1492,6 +1505,7 @@ namespace NewerPy
         {
             if (root1.Length > 0)
             {
+                if (!Directory.Exists(root1)) { label1.Content = dir1TextBox.Text + " not accessible"; return; }
                 label1.Content = cmdStart;
                 // Runs on the UI thread with a null fileDict, which the delete path never touches:
                 // its errors, unreadable directories included, are written to label1, so a label
@@ -1659,6 +1673,7 @@ namespace NewerPy
         }
         private void dR1CE_Click(object sender, RoutedEventArgs e)
         {
+            if (bw != null && bw.IsBusy) { return; }
             if (root1.Length == 0 || root2.Length == 0)
             {
                 label1.Content = "Root 1 or Root 2 not set    "; return;
