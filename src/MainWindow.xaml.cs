@@ -564,7 +564,6 @@ namespace NewerPy
                     {
                         throw new Exception();
                     }
-                    DirectoryInfo dirInfo = new DirectoryInfo(root1);
                 }
                 catch (Exception)
                 {
@@ -595,7 +594,6 @@ namespace NewerPy
                     {
                         throw new Exception();
                     }
-                    DirectoryInfo dirInfo = new DirectoryInfo(root2);
                 }
                 catch (Exception)
                 {
@@ -766,15 +764,14 @@ namespace NewerPy
                 }
                 return Encoding.GetEncoding("Windows-1252");
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                int x = e.Message.Length;
                 return Encoding.GetEncoding("Windows-1252");
             }
         }
         private bool CommentableTextFilesEqual(string f1, string f2, bool equate)
         {
-            Encoding f1CED = Encoding.ASCII, f2CED = Encoding.ASCII;
+            Encoding f2CED = Encoding.ASCII;
             bool sameButForComment = false, t1t2Eqv = false;
             try
             {
@@ -1451,7 +1448,6 @@ namespace NewerPy
         private string GetBCPath(string progs)
         {
             string[] foo = Directory.GetDirectories(progs);
-            string res;
             foreach (string folder in foo)
             {
                 try
@@ -1459,8 +1455,7 @@ namespace NewerPy
                     string[] fubar = Directory.GetFiles(Path.Combine(progs, folder), "BCompare.exe", System.IO.SearchOption.TopDirectoryOnly);
                     if (fubar.Length > 0 && fubar[0].ToLower().EndsWith("bcompare.exe"))
                     {
-                        res = fubar[0];
-                        return res;
+                        return fubar[0];
                     }
                 }
                 catch { }
