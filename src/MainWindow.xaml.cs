@@ -464,16 +464,16 @@ namespace NewerPy
                         {
                             FileInfo fileInfo = new FileInfo(file);
                             string fileExt = fileInfo.Extension.ToLower();
-                            string root2Name = file.Contains("\\") ? file.Substring(rootLength, file.Length - rootLength) : file;
+                            string relativeName = file.Contains("\\") ? file.Substring(rootLength, file.Length - rootLength) : file;
                             // A name already present is skipped, so an incremental rescan (rUpt)
                             // only adds names and never refreshes the times of files already
                             // listed.
-                            if (fileDict.ContainsKey(root2Name)) { continue; }
+                            if (fileDict.ContainsKey(relativeName)) { continue; }
                             // "other" means any extension not in checkableExtsDict, i.e. not one
                             // of the types that have their own checkbox.
                             if (selExtDict.ContainsKey(fileExt) || (getOther && !checkableExtsDict.ContainsKey(fileExt)))
                             {
-                                fileDict[root2Name] = fileInfo.LastWriteTime;
+                                fileDict[relativeName] = fileInfo.LastWriteTime;
                             }
                         }
                         catch (Exception e)
@@ -1447,15 +1447,15 @@ namespace NewerPy
         /// </summary>
         private string GetBCPath(string progs)
         {
-            string[] foo = Directory.GetDirectories(progs);
-            foreach (string folder in foo)
+            string[] folders = Directory.GetDirectories(progs);
+            foreach (string folder in folders)
             {
                 try
                 {
-                    string[] fubar = Directory.GetFiles(Path.Combine(progs, folder), "BCompare.exe", System.IO.SearchOption.TopDirectoryOnly);
-                    if (fubar.Length > 0 && fubar[0].ToLower().EndsWith("bcompare.exe"))
+                    string[] found = Directory.GetFiles(Path.Combine(progs, folder), "BCompare.exe", System.IO.SearchOption.TopDirectoryOnly);
+                    if (found.Length > 0 && found[0].ToLower().EndsWith("bcompare.exe"))
                     {
-                        return fubar[0];
+                        return found[0];
                     }
                 }
                 catch { }
@@ -1580,11 +1580,11 @@ namespace NewerPy
         /// for C-style and Python sources. Candidates are gathered first and deleted afterwards so
         /// r1Files is not changed while it is enumerated.
         /// </summary>
-        private void bw_delR1Eqv(object sender, DoWorkEventArgs e_)
+        private void bw_delR1Eqv(object sender, DoWorkEventArgs e)
         {
             if (renewOrUpdateSortedDicts())
             {
-                bool otherExts = (bool)e_.Argument;
+                bool otherExts = (bool)e.Argument;
                 List<string> strings = new List<string>();
                 SortedDictionary<string, DateTime> files = r1Files;
                 bool showAct = (bool)ShowActivity.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new getShowActivityDelegate(showActivity));
