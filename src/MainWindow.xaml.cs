@@ -186,7 +186,7 @@ namespace NewerPy
                 {
                     if (lineNums)
                     {
-                        sb.Append(new string(' ', 6) + s + Environment.NewLine);
+                        sb.Append(new string(' ', fieldWidthMinus1 + 1) + s + Environment.NewLine);
                     }
                     else
                     {
@@ -1733,7 +1733,7 @@ namespace NewerPy
                 {
                     // A numbered line carries a 6-character prefix, then an optional " " or "~"
                     // marker from the Same listing.
-                    int startAt = listedLineNumbers ? 6 : 0;
+                    int startAt = listedLineNumbers ? fieldWidthMinus1 + 1 : 0;
                     if (s[startAt] == ' ' || s[startAt] == '~') { startAt++; }
                     sb.Append(Path.Combine(root, s.Substring(startAt)) + Environment.NewLine);
                 }
