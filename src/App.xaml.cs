@@ -1,10 +1,9 @@
 using System.Windows;
-using HelpForm;
 
 namespace NewerPy
 {
     /// <summary>
-    /// App.xaml 的交互逻辑
+    /// Interaction logic for App.xaml
     /// </summary>
     public partial class App : Application
     {
